@@ -172,8 +172,8 @@ public class RoomControl : MonoBehaviour
 			int number1 = Random.Range(0, 5);
 			int number2 = Random.Range(0, 5);
 			exitTemp.GetComponentInChildren<ItemCollide>().keyCode = number1.ToString() + number2.ToString();
-			// The key object uses scene tempScene2's x plus 1.5 but the exit scene's y.
-			Vector2 posExitKey = new Vector2(allScenes[tempScene2].transform.position.x + 1.5f, allScenes[tempScene1].transform.position.y);
+			// The key object stands in scene tempScene2, 1.5 right of its centre.
+			Vector2 posExitKey = new Vector2(allScenes[tempScene2].transform.position.x + 1.5f, allScenes[tempScene2].transform.position.y);
 			GameObject exitKeyTemp = (GameObject)Instantiate(exitKey[tempExit], posExitKey, Quaternion.Euler (0.0f, 0.0f, 0.0f));
 			exitTemp.GetComponentInChildren<ItemCollide>().specialEffect = exitKeyTemp.transform.GetChild(0).gameObject;
 			allScenes.Remove(allScenes[tempScene2]);
