@@ -191,7 +191,7 @@ public static class Program
 	public static GameObject Weapon(string name, int rank, float weight)
 	{
 		GameObject capsule = Make(name, prefabs, 0, 0, typeof(SpriteRenderer));
-		ItemCollide item = Item(Make(name + "Item", capsule, 0, 0), "Prop");
+		ItemCollide item = Item(Make(name, capsule, 0, 0), "Prop");
 		item.rank = rank;
 		item.weight = weight;
 		item.itemCapsule = capsule;

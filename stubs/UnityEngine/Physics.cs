@@ -66,7 +66,7 @@ namespace UnityEngine
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
-	public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+	public enum RigidbodyConstraints2D { None = 0, FreezeAll = 7 }
 
 	public class Rigidbody2D : Component
 	{
