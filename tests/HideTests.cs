@@ -70,6 +70,7 @@ public class HideTests : World
 		splash.SetActive(false);
 		Program.Make("UICamera", null, 0, 0, typeof(GUIManager)).GetComponent<GUIManager>().deathSplash2 = splash;
 		GameObject parry = Program.Make("Parry", null, 0, 0);
+		exit.GetComponent<ItemCollide>().isOpen = true;
 		ArrowUP arrow = Arrow(exit);
 		arrow.exitDoor = true;
 		Step();

@@ -164,4 +164,29 @@ public class LevelTests : World
 		Assert.Equal(2, loads);
 		Assert.Equal("MinimalLevel", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void LoadScreenStillOpaqueReloadsAfterTenSecondsOrFiveOnTheWeb()
+	{
+		foreach (int mobile in new[] { 0, 1 })
+		{
+			Engine.Reset();
+			int loads = 0;
+			SceneManager.sceneLoaded += (scene, mode) => loads++;
+			SceneManager.LoadScene("MinimalLevel");
+			Step();
+			PlayerPrefs.SetInt("Mobile", mobile);
+			control = Program.Make("RoomControl", null, 0, 0, typeof(RoomControl)).GetComponent<RoomControl>();
+			control.loadScreen = Program.Make("LoadScreen", null, 0, 0, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+			// Scenes keep registering, so generation never ends and the load screen stays opaque.
+			for (int i = 1; i <= 34; i++)
+			{
+				control.allScenes.Add(new GameObject("Scene"));
+				Engine.Run(0.3f);
+				if (i == 17)
+					Assert.Equal(mobile == 1 ? 2 : 1, loads);
+			}
+			Assert.Equal(2, loads);
+		}
+	}
 }

@@ -89,4 +89,23 @@ public class MonsterTests : World
 		Assert.Null(knife.transform.parent.parent);
 		Assert.Equal(LayerMask.GetMask("Nothing"), knife.GetComponent<MeleeWeapon>().CollisionMask.value);
 	}
+
+	[Fact]
+	public void MonsterFollowsThePlayerToTheHideoutAndOpensIt()
+	{
+		MonsterAI monster = Monster(Program.Weapon("Knife", 1, 1));
+		Program.Make("RoomControl", null, 0, 0, typeof(RoomControl)).GetComponent<RoomControl>().enabled = false;
+		GameObject button = Program.Make("ButtonInteract", null, 0, 0, typeof(Props));
+		button.tag = "ButtonInteract";
+		button.GetComponent<Props>().enabled = false;
+		ItemCollide wardrobe = Spawn(Program.Furniture("Wardrobe"), 3, 0).GetComponent<ItemCollide>();
+		GameObject player = Player(3);
+		Engine.Run(0.2f);
+		Assert.True(monster.followPlayer);
+		player.GetComponent<CharacterBehavior>().currentHideout = wardrobe.gameObject;
+		player.SetActive(false);
+		Engine.Run(3);
+		Assert.Same(wardrobe.gameObject, monster.hideout);
+		Assert.True(wardrobe.isOpen);
+	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return o != null; }
 
-		public override string ToString() { return name; }
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			T copy = Instantiate(original);
@@ -146,8 +144,6 @@ namespace UnityEngine
 		bool active = true;
 		public string tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 
 		/// <summary>A Transform type among components (RectTransform) becomes the object's transform.</summary>
 		public GameObject(string name, params Type[] components)
