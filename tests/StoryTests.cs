@@ -56,7 +56,7 @@ public class StoryTests : World
 	{
 		Story(EnumStoryTriggers.becameMonster, false).StoryTrigger();
 		Assert.Equal(20, player.GetComponent<CharacterBehavior>().Health);
-		Assert.Equal(1, control.allScenes.Count);
+		Assert.Single(control.allScenes);
 
 		for (int i = 0; i < 6; i++)
 		{
