@@ -60,9 +60,7 @@ public class StoryTests : World
 
 		for (int i = 0; i < 6; i++)
 		{
-			Engine.Reset();
-			Program.prefabs = Program.Make("Prefabs", null, 0, 0);
-			Program.prefabs.SetActive(false);
+			Reset();
 			StoryGenerator hunter = Story(EnumStoryTriggers.hunterWoman, false);
 			Random.InitState(i);
 			hunter.StoryTrigger();

@@ -14,6 +14,12 @@ public abstract class World
 {
 	protected World()
 	{
+		Reset();
+	}
+
+	/// <summary>An empty world with a new prefab holder.</summary>
+	protected static void Reset()
+	{
 		Engine.Reset();
 		Program.prefabs = new GameObject("Prefabs");
 		Program.prefabs.SetActive(false);
