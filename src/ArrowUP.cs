@@ -104,7 +104,7 @@ public class ArrowUP : MonoBehaviour
             if (PlayerPrefs.GetInt("Mobile") == 0)
                 buttonArrowUp.GetComponent<Image>().enabled = false;
 
-            if(furn && tempPlayer != null)
+            if((furn || exitDoor) && tempPlayer != null)
                 tempPlayer = null;
         }
     }

@@ -180,9 +180,8 @@ public class Entrances : MonoBehaviour {
 		if (hit) {
 			wall.SetActive (true);
 		} else {
-			// A zero quaternion is invalid as a rotation; RandomRoom gets the entrance side and
-			// scenario to match its side.
-			var aux = Instantiate (roomPrefab, tempNewPositionRoom, new Quaternion(0, 0, 0, 0)) as GameObject;
+			// RandomRoom gets the entrance side and scenario to match its side.
+			var aux = Instantiate (roomPrefab, tempNewPositionRoom, Quaternion.identity) as GameObject;
 			aux.GetComponent<RandomRoom> ().previousRoom = currentEntrance;
 			aux.GetComponent<RandomRoom> ().previousScenario = currentRoomScenario;
 			}

@@ -235,8 +235,8 @@ public class ItemCollide : MonoBehaviour
                 {
                     spriteGameObject.enabled = false;
                     interactButton.GetComponent<Props>().prop = null;
-                    specialEffect.GetComponent<Image>().color = new Color(255, 255, 255, 255);
-                    StartCoroutine(CorgiTools.FadeImage(specialEffect.GetComponent<Image>(), 3.0f, new Color(255, 255, 255, 0)));
+                    specialEffect.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+                    StartCoroutine(CorgiTools.FadeImage(specialEffect.GetComponent<Image>(), 3.0f, new Color(1, 1, 1, 0)));
                     StartCoroutine(RoutineCheckFade());
                     PlayerPrefs.SetInt(tronphyName, 1);
                     Destroy(GetComponent<BoxCollider2D>());
@@ -538,12 +538,15 @@ public class ItemCollide : MonoBehaviour
     public void DurabilityLoss()
     {
         // Each hit costs 0.2, and Start sets the starting durability between 0.4 and 1, so a
-        // throwable breaks after 2 to 5 hits. It is thrown with force 200 as it is destroyed.
+        // throwable breaks after 2 to 5 hits. It is thrown with force 200 from its owner's hand
+        // as it is destroyed.
         durability = durability - 0.2f;
         if (furn == false && durability <= 0)
         {
-            
-            interactButton.GetComponent<Props>().ThrowObject(200);
+            if (GetComponent<MeleeWeapon>().Owner.GetComponent<PropsEnemy>() != null)
+                GetComponent<MeleeWeapon>().Owner.GetComponent<PropsEnemy>().ThrowObject(200);
+            else
+                interactButton.GetComponent<Props>().ThrowObject(200);
             StopCoroutine("RoutineThrowProp");
             Destroy(this.gameObject);
         }

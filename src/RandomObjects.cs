@@ -115,8 +115,8 @@ public class RandomObjects : MonoBehaviour
 		Vector2 rigthFurn = new Vector2(transform.position.x + 1.5f, transform.position.y+0.3f);
 		Vector2 leftFurn = new Vector2(transform.position.x - 1.5f, transform.position.y+0.3f);		
 		
-		GameObject furnTemp1 = (GameObject)Instantiate(furnList[tempOne], rigthFurn, new Quaternion(0.0f,0.0f,0.0f,0.0f));
-		GameObject furnTemp2 = (GameObject)Instantiate(furnList[tempFurnInt2], leftFurn, new Quaternion(0.0f,0.0f,0.0f,0.0f));	
+		GameObject furnTemp1 = (GameObject)Instantiate(furnList[tempOne], rigthFurn, Quaternion.identity);
+		GameObject furnTemp2 = (GameObject)Instantiate(furnList[tempFurnInt2], leftFurn, Quaternion.identity);	
 		
 		furnTemp1.transform.parent = gameObject.transform;
 		

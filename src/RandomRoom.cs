@@ -49,7 +49,7 @@ public class RandomRoom : MonoBehaviour
 	public void RandomRoomNumber(){
 		if(mainRoom && !fixedRoom){
 			//Scenario First
-			GameObject scenarioGenerated = (GameObject)Instantiate(roomPermissions[0], transform.position, new Quaternion(0.0f,0.0f,0.0f,0.0f));
+			GameObject scenarioGenerated = (GameObject)Instantiate(roomPermissions[0], transform.position, Quaternion.identity);
 			scenarioGenerated.transform.parent = gameObject.transform;
 		}
 		if(!mainRoom && !fixedRoom){
@@ -72,7 +72,7 @@ public class RandomRoom : MonoBehaviour
 	}
 	
 	void Scenario(){
-		GameObject scenarioGenerated = (GameObject)Instantiate(roomPermissions[tempNumberNewRoom], transform.position, new Quaternion(0.0f,0.0f,0.0f,0.0f));
+		GameObject scenarioGenerated = (GameObject)Instantiate(roomPermissions[tempNumberNewRoom], transform.position, Quaternion.identity);
 		scenarioGenerated.transform.parent = gameObject.transform;
 
         doorLeft.GetComponent<Entrances>().currentRoomScenario = tempNumberNewRoom;

@@ -76,7 +76,7 @@ public class RoomControl : MonoBehaviour
 		
 		// Once the load screen's alpha drops below 1, RoutineLoadFail no longer reloads.
 		StartCoroutine(CorgiTools.FadeImage(loadScreen, 3, new Color(0,0,0,0)));
-		StartCoroutine(CorgiTools.FadeText(loadScreenText, 3, new Color(255,255,255,0)));
+		StartCoroutine(CorgiTools.FadeText(loadScreenText, 3, new Color(1,1,1,0)));
 		ASMusic.SetActive(true);
     }
 	
@@ -113,7 +113,7 @@ public class RoomControl : MonoBehaviour
 		int tempScene = Random.Range(0, allScenes.Count);
 		Vector2 posChest = new Vector2(allScenes[tempScene].transform.position.x + Random.Range(-2.0f, 2.0f), allScenes[tempScene].transform.position.y);
 		allScenes.Remove(allScenes[tempScene]);
-		GameObject tempChest = (GameObject)Instantiate(stuff[0], posChest, new Quaternion(0.0f,0.0f,0.0f,0.0f));
+		GameObject tempChest = (GameObject)Instantiate(stuff[0], posChest, Quaternion.identity);
 		tempChest.GetComponentInChildren<ItemCollide>().itemInside = rareProps[Random.Range(0, rareProps.Length)];
 		
 		int tempFurn = Random.Range(0, furns.Count);
@@ -145,7 +145,8 @@ public class RoomControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Redraws until the chosen scene's room has an inactive up door.
+	/// Redraws until the chosen scene's room has an inactive up door. With no such scene the level
+	/// reloads.
 	/// </summary>
 	void GenerateExit(){
 		int tempExit = Random.Range(0, exits.Length);
@@ -153,7 +154,11 @@ public class RoomControl : MonoBehaviour
 		int tempScene2 = Random.Range(0, allScenes.Count);
 
 		if(allScenes[tempScene1].GetComponentInParent<RandomRoom>().doorUp.activeSelf){
-			GenerateExit();
+			if(allScenes.Exists(scene => !scene.GetComponentInParent<RandomRoom>().doorUp.activeSelf)){
+				GenerateExit();
+			}else{
+				Application.LoadLevel(Application.loadedLevel);
+			}
 		}else{
 		GameObject exitScene = allScenes[tempScene1];
 		GameObject exitTemp = (GameObject)Instantiate(exits[tempExit], allScenes[tempScene1].transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));

@@ -74,6 +74,15 @@ public class HideTests : World
 		ArrowUP arrow = Arrow(exit);
 		arrow.exitDoor = true;
 		Step();
+		// Walked past without interacting: a press elsewhere does not end the level.
+		player.transform.position = new Vector3(5, 0, 0);
+		Step();
+		Press("Interact");
+		Assert.False(splash.activeSelf);
+		Assert.True(player.activeSelf);
+
+		player.transform.position = Vector3.zero;
+		Step();
 		Press("Interact");
 		Assert.True(splash.activeSelf);
 		Assert.False(parry.activeSelf);

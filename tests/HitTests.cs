@@ -113,6 +113,24 @@ public class HitTests : World
 	}
 
 	[Fact]
+	public void EnemyWeaponBreakingOnThePlayerLeavesThePlayersWeaponInHand()
+	{
+		Props props = Armed();
+		GameObject knife = props.currentPropItem;
+		Program.Make("GameManagers", null, 0, 0, typeof(GameManager));
+		GameObject monster = Spawn(Program.Creature("Monster", new[] { Program.Weapon("Knife", 1, 1) }, true, false, false), -0.6f, 0);
+		monster.GetComponent<MonsterAI>().enabled = false;
+		Step();
+		Step();
+		PropsEnemy hands = monster.GetComponent<PropsEnemy>();
+		hands.currentPropItem.GetComponent<ItemCollide>().durability = 0.1f;
+		Swing(monster);
+		Assert.Equal(9, knife.GetComponent<MeleeWeapon>().Owner.GetComponent<CharacterBehavior>().Health);
+		Assert.Same(knife, props.currentPropItem);
+		Assert.Null(hands.currentProp);
+	}
+
+	[Fact]
 	public void FootstepsPlayOnlyWhileMovingAndAnimationEventsSwitchTheWeapon()
 	{
 		GameObject walker = Program.Make("Walker", null, 0, 0, typeof(CorgiController), typeof(FootSteps));

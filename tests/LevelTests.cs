@@ -146,14 +146,21 @@ public class LevelTests : World
 		Assert.True(right.wall.activeSelf);
 	}
 
-	[Fact]
-	public void TooFewRoomsReloadTheLevelOnceNoSceneRegistersForHalfASecond()
+	int loads;
+
+	/// <summary>The level scene loaded once, counting its loads, with a RoomControl in it.</summary>
+	void LevelScene()
 	{
-		int loads = 0;
 		SceneManager.sceneLoaded += (scene, mode) => loads++;
 		SceneManager.LoadScene("MinimalLevel");
 		Step();
 		control = Program.Make("RoomControl", null, 0, 0, typeof(RoomControl)).GetComponent<RoomControl>();
+	}
+
+	[Fact]
+	public void TooFewRoomsReloadTheLevelOnceNoSceneRegistersForHalfASecond()
+	{
+		LevelScene();
 		control.minRooms = 4;
 		Engine.Run(0.3f);
 		control.allScenes.Add(new GameObject("Scene"));
@@ -163,6 +170,21 @@ public class LevelTests : World
 		Engine.Run(0.5f);
 		Assert.Equal(2, loads);
 		Assert.Equal("MinimalLevel", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ExitWithNoRoomLeftWithoutAnUpDoorReloadsTheLevel()
+	{
+		LevelScene();
+		control.enabled = false;
+		control.exits = new[] { Program.Exit("ExitDoor") };
+		GameObject room = Program.Room("Room", false, new GameObject[0]);
+		room.GetComponent<RandomRoom>().enabled = false;
+		room.GetComponent<RandomRoom>().doorUp.SetActive(true);
+		control.allScenes.Add(Program.Make("Scene", Spawn(room, 0, 0), 0, 0));
+		Call(control, "GenerateExit");
+		Step();
+		Assert.Equal(2, loads);
 	}
 
 	[Fact]

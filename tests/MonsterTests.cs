@@ -91,6 +91,30 @@ public class MonsterTests : World
 	}
 
 	[Fact]
+	public void MonsterWalkingToAWeaponStopsForThePlayerWithoutAnError()
+	{
+		MonsterAI monster = Monster(Program.Weapon("Axe", 2, 1));
+		Spawn(Program.Weapon("Sword", 3, 1), -6, 0);
+		Step();
+		Step();
+		Assert.True(monster.seeWeapon);
+		var log = new System.IO.StringWriter();
+		System.IO.TextWriter error = System.Console.Error;
+		System.Console.SetError(log);
+		try
+		{
+			Player(monster.transform.position.x + 0.8f);
+			Step();
+		}
+		finally
+		{
+			System.Console.SetError(error);
+		}
+		Assert.True(monster.seePlayer);
+		Assert.Equal("", log.ToString());
+	}
+
+	[Fact]
 	public void MonsterFollowsThePlayerToTheHideoutAndOpensIt()
 	{
 		MonsterAI monster = Monster(Program.Weapon("Knife", 1, 1));

@@ -28,7 +28,7 @@ public class TrophyTests : World
 		Press("Use");
 		Assert.False(skull.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(1, PlayerPrefs.GetInt("Skull"));
-		Assert.True(banner.color.a > 1);
+		Assert.Equal(1, banner.color.a);
 		Step();
 		Assert.Null(skull.GetComponent<BoxCollider2D>());
 		Engine.Run(3.1f);

@@ -338,11 +338,13 @@ namespace MoreMountains.CorgiEngine
                 
             }
 
-            // tempGameObjt is cleared so WalkAIRay gets null; with seePlayer set it never picks up
-            // or opens that object, it only closes in and flags an attack.
+            // tempGameObjt and a weapon walk in progress are cleared so WalkAIRay gets null; with
+            // seePlayer set it never picks up or opens that object, it only closes in and flags an
+            // attack.
             if (seePlayer)
             {
                 tempGameObjt = null;
+                seeWeapon = false;
                 WalkAIRay(tempGameObjt);
             }
         }
