@@ -193,12 +193,9 @@ public class LevelTests : World
 		foreach (int mobile in new[] { 0, 1 })
 		{
 			Engine.Reset();
-			int loads = 0;
-			SceneManager.sceneLoaded += (scene, mode) => loads++;
-			SceneManager.LoadScene("MinimalLevel");
-			Step();
+			loads = 0;
+			LevelScene();
 			PlayerPrefs.SetInt("Mobile", mobile);
-			control = Program.Make("RoomControl", null, 0, 0, typeof(RoomControl)).GetComponent<RoomControl>();
 			control.loadScreen = Program.Make("LoadScreen", null, 0, 0, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
 			// Scenes keep registering, so generation never ends and the load screen stays opaque.
 			for (int i = 1; i <= 34; i++)
