@@ -543,8 +543,9 @@ public class ItemCollide : MonoBehaviour
         durability = durability - 0.2f;
         if (furn == false && durability <= 0)
         {
-            if (GetComponent<MeleeWeapon>().Owner.GetComponent<PropsEnemy>() != null)
-                GetComponent<MeleeWeapon>().Owner.GetComponent<PropsEnemy>().ThrowObject(200);
+            PropsEnemy ownerHands = GetComponent<MeleeWeapon>().Owner.GetComponent<PropsEnemy>();
+            if (ownerHands != null)
+                ownerHands.ThrowObject(200);
             else
                 interactButton.GetComponent<Props>().ThrowObject(200);
             StopCoroutine("RoutineThrowProp");
