@@ -563,7 +563,7 @@ public class ItemCollide : MonoBehaviour
         // The collider is made solid while the dropped item spawns and for a quarter second
         // afterwards, then it becomes a trigger again so the player can walk through.
         GetComponent<BoxCollider2D>().isTrigger = false;
-        Instantiate(itemInside, transform.position, Quaternion.Euler(0, 0, 0));
+        Instantiate(itemInside, transform.position, Quaternion.identity);
         // Clearing the reference makes the drop happen only once, even if the furniture is closed
         // and opened again.
         itemInside = null;

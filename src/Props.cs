@@ -89,7 +89,7 @@ public class Props : MonoBehaviour {
 		ThrowObject (200);
 		currentPropItem = prop;
 		currentProp = currentPropItem.GetComponent<ItemCollide> ().itemCapsule;
-		currentProp.transform.rotation = Quaternion.Euler (0, 0, 0);
+		currentProp.transform.rotation = Quaternion.identity;
 		// The capsule stays level while the item inside is turned 270 degrees to lie in the hand.
 		currentPropItem.transform.rotation = Quaternion.Euler (0, 0, 270);
 		currentPropItem.GetComponent<MeleeWeapon> ().CollisionMask = LayerMask.GetMask ("Enemies");
@@ -148,7 +148,7 @@ public class Props : MonoBehaviour {
 			StartCoroutine (currentPropItem.GetComponent<ItemCollide> ().RoutineThrowProp ());
 			currentProp.transform.parent = null;
 			currentProp.transform.localScale = scaleHand;
-			currentProp.transform.rotation = Quaternion.Euler (0, 0, 0);
+			currentProp.transform.rotation = Quaternion.identity;
 			currentProp = null;
 			currentPropItem = null;
 		}

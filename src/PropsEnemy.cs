@@ -28,7 +28,7 @@ public class PropsEnemy : MonoBehaviour {
 		}
 		currentPropItem = prop;
 		currentProp = currentPropItem.GetComponent<ItemCollide> ().itemCapsule;
-		currentProp.transform.rotation = Quaternion.Euler (0, 0, 0);
+		currentProp.transform.rotation = Quaternion.identity;
 		currentPropItem.transform.rotation = Quaternion.Euler (0, 0, 270);
 		// Held by an enemy, the weapon hits only the player layer.
 		currentPropItem.GetComponent<MeleeWeapon> ().CollisionMask = LayerMask.GetMask ("Player");
@@ -85,7 +85,7 @@ public class PropsEnemy : MonoBehaviour {
 			GetComponent<MonsterAI> ().weaponWeight = 1f;
 			currentProp.transform.parent = null;
 			currentProp.transform.localScale = scaleHand;
-			currentProp.transform.rotation = Quaternion.Euler (0, 0, 0);
+			currentProp.transform.rotation = Quaternion.identity;
 			currentProp = null;
 			currentPropItem = null;
 		}

@@ -63,11 +63,11 @@ public class RandomObjects : MonoBehaviour
             // Decor sits 1.75 units either side of the room centre and 0.3 up; both sides may get
             // the same prefab.
             Vector2 pos = new Vector2(transform.position.x + 1.75f, transform.position.y + 0.3f);
-			GameObject wallToInstatiate = (GameObject)Instantiate(wallList[Random.Range(0,wallList.Length)], pos, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject wallToInstatiate = (GameObject)Instantiate(wallList[Random.Range(0,wallList.Length)], pos, Quaternion.identity);
 			wallToInstatiate.transform.parent = gameObject.transform;
 			
 			Vector2 pos2 = new Vector2(transform.position.x - 1.75f, transform.position.y + 0.3f);
-			GameObject wallToInstatiate2 = (GameObject)Instantiate(wallList[Random.Range(0,wallList.Length)], pos2, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject wallToInstatiate2 = (GameObject)Instantiate(wallList[Random.Range(0,wallList.Length)], pos2, Quaternion.identity);
 			wallToInstatiate2.transform.parent = gameObject.transform;
         }
     }
@@ -84,19 +84,19 @@ public class RandomObjects : MonoBehaviour
 		int tempLight2 = Random.Range(0,3);
 		
 		if(tempLight1 == 1){	
-			GameObject lightTemp = (GameObject)Instantiate(roomLight, rigthLight, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject lightTemp = (GameObject)Instantiate(roomLight, rigthLight, Quaternion.identity);
 			lightTemp.transform.parent = gameObject.transform;
 			StartCoroutine(RoutineActiveLight(lightTemp));
 		}if(tempLight1 == 2){	
-			GameObject lightTemp2 = (GameObject)Instantiate(roomLight, rigthLight, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject lightTemp2 = (GameObject)Instantiate(roomLight, rigthLight, Quaternion.identity);
 			lightTemp2.transform.parent = gameObject.transform;
 		}
 		if(tempLight2 == 1){
-			GameObject lightTemp2 = (GameObject)Instantiate(roomLight, leftLight, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject lightTemp2 = (GameObject)Instantiate(roomLight, leftLight, Quaternion.identity);
 			lightTemp2.transform.parent = gameObject.transform;
 			StartCoroutine(RoutineActiveLight(lightTemp2));
 		}if(tempLight2 == 2){	
-			GameObject lightTemp = (GameObject)Instantiate(roomLight, leftLight, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject lightTemp = (GameObject)Instantiate(roomLight, leftLight, Quaternion.identity);
 			lightTemp.transform.parent = gameObject.transform;
 		}
 		}

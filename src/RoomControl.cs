@@ -81,7 +81,7 @@ public class RoomControl : MonoBehaviour
     }
 	
 	void InstantiateMonster(){
-        Instantiate(monsters[Random.Range(0, monsters.Length)], allScenes[Random.Range(0, allScenes.Count)].transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));  
+        Instantiate(monsters[Random.Range(0, monsters.Length)], allScenes[Random.Range(0, allScenes.Count)].transform.position, Quaternion.identity);  
 	}
 	
 	void GenerateAnimals(){
@@ -90,7 +90,7 @@ public class RoomControl : MonoBehaviour
 		for(int i = 0; i < allScenes.Count/5; i ++){
 			int tempAnimal = Random.Range(0, animals.Length);
 			GameObject whereScene = allScenes[Random.Range(0, allScenes.Count)];
-	        Instantiate(animals[tempAnimal], whereScene.transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));
+	        Instantiate(animals[tempAnimal], whereScene.transform.position, Quaternion.identity);
 		}
 	}
 	
@@ -100,7 +100,7 @@ public class RoomControl : MonoBehaviour
 		{
 			int tempAnimal = Random.Range(0, familiars.Length);
 			GameObject whereScene = allScenes[Random.Range(0, allScenes.Count)];
-			Instantiate(familiars[tempAnimal], whereScene.transform.position, Quaternion.Euler(0.0f, 0.0f, 0.0f));
+			Instantiate(familiars[tempAnimal], whereScene.transform.position, Quaternion.identity);
 		}
 	}
 
@@ -130,7 +130,7 @@ public class RoomControl : MonoBehaviour
 			if(tempChance > 0.6f){
 				GameObject tempScene = allScenes[Random.Range(0, allScenes.Count)];			
 				Vector2 posTrophy = new Vector2(tempScene.transform.position.x + Random.Range(-2.0f, 2.0f), tempScene.transform.position.y);
-				Instantiate(trophy[Random.Range(0, trophy.Length)], posTrophy, Quaternion.Euler(0.0f,0.0f,0.0f));
+				Instantiate(trophy[Random.Range(0, trophy.Length)], posTrophy, Quaternion.identity);
 			}
 		}
 	}
@@ -140,7 +140,7 @@ public class RoomControl : MonoBehaviour
 			int tempFill = Random.Range(0, storyFills.Length);
 			GameObject whereScene = allScenes[Random.Range(0, allScenes.Count)];
 			Vector2 posFil = new Vector2(whereScene.transform.position.x + Random.Range(-2.0f, 2.0f), whereScene.transform.position.y);
-	        Instantiate(storyFills[tempFill], posFil, Quaternion.Euler(0.0f,0.0f,0.0f));
+	        Instantiate(storyFills[tempFill], posFil, Quaternion.identity);
 		}
 	}
 
@@ -161,7 +161,7 @@ public class RoomControl : MonoBehaviour
 			}
 		}else{
 		GameObject exitScene = allScenes[tempScene1];
-		GameObject exitTemp = (GameObject)Instantiate(exits[tempExit], allScenes[tempScene1].transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));
+		GameObject exitTemp = (GameObject)Instantiate(exits[tempExit], allScenes[tempScene1].transform.position, Quaternion.identity);
 
 		// The key hides in furniture from the back half of furns, e.g. 10 entries give index 5 to
 		// 9.
@@ -179,7 +179,7 @@ public class RoomControl : MonoBehaviour
 			exitTemp.GetComponentInChildren<ItemCollide>().keyCode = number1.ToString() + number2.ToString();
 			// The key object stands in scene tempScene2, 1.5 right of its centre.
 			Vector2 posExitKey = new Vector2(allScenes[tempScene2].transform.position.x + 1.5f, allScenes[tempScene2].transform.position.y);
-			GameObject exitKeyTemp = (GameObject)Instantiate(exitKey[tempExit], posExitKey, Quaternion.Euler (0.0f, 0.0f, 0.0f));
+			GameObject exitKeyTemp = (GameObject)Instantiate(exitKey[tempExit], posExitKey, Quaternion.identity);
 			exitTemp.GetComponentInChildren<ItemCollide>().specialEffect = exitKeyTemp.transform.GetChild(0).gameObject;
 			allScenes.Remove(allScenes[tempScene2]);
 
@@ -187,7 +187,7 @@ public class RoomControl : MonoBehaviour
 			// line.
 			int tempHelper = Random.Range(0, allScenes.Count);		
 			Vector2 posHelper = new Vector2(allScenes[tempHelper].transform.position.x + Random.Range(-2.0f, 2.0f), allScenes[tempHelper].transform.position.y);			
-			GameObject helper = (GameObject)Instantiate(stuff[2], posHelper, Quaternion.Euler(0.0f,0.0f,0.0f));
+			GameObject helper = (GameObject)Instantiate(stuff[2], posHelper, Quaternion.identity);
 			helper.GetComponentInChildren<DialogueZone>().Dialogue[0] = "Door Code: " + number1.ToString() + number2.ToString();
 		}
 		// Removal by reference stays correct after the index-based removal above. If both picks
@@ -215,7 +215,7 @@ public class RoomControl : MonoBehaviour
 	{		
 			int tempFamiliar = Random.Range(0, familiars.Length);
 			GameObject whereScene = allScenes[Random.Range(0, allScenes.Count)];			
-			Instantiate(familiars[tempFamiliar], whereScene.transform.position, Quaternion.Euler(0.0f, 0.0f, 0.0f));		
+			Instantiate(familiars[tempFamiliar], whereScene.transform.position, Quaternion.identity);		
 	}
 
 	/// <summary>

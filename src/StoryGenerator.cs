@@ -74,7 +74,7 @@ public class StoryGenerator : MonoBehaviour
 		// The reward flag gives a reward for any trigger type, on top of any the trigger itself
 		// gives.
 		if(reward){
-			Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));
+			Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.identity);
 		}
 
         if(storyTriggers == EnumStoryTriggers.rasta){
@@ -86,7 +86,7 @@ public class StoryGenerator : MonoBehaviour
 		if(storyTriggers == EnumStoryTriggers.hunterWoman){
 			// Range(0, 2) yields 0 or 1, so the two outcomes are even: a reward or stuffList[0].
 			if(Random.Range(0, 2) == 1){
-				Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));
+				Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.identity);
 			}else{
 				stuffList[0].SetActive(true);
 			}
@@ -116,7 +116,7 @@ public class StoryGenerator : MonoBehaviour
 			stuffList[0].GetComponent<SpriteRenderer>().enabled = false;
 			stuffList[1].SetActive(true);
 			stuffList[1].transform.position = player.transform.position;
-			Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.Euler(0.0f,0.0f,0.0f));
+			Instantiate(rewardsList[Random.Range(0, rewardsList.Length)], player.transform.position, Quaternion.identity);
 		}
 		if(tempRandomN == 1){
 			stuffList[0].GetComponent<SpriteRenderer>().enabled = true;
