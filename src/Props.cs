@@ -97,7 +97,7 @@ public class Props : MonoBehaviour {
 		hand = GameObject.FindGameObjectWithTag ("Hand");
 		// Facing is read from the player's x scale; only exactly 1 or -1 set the capsule scale.
 		if (tempPlayer.transform.localScale.x == 1) { 
-			currentProp.transform.localScale = new Vector3 (1, 1, 1);
+			currentProp.transform.localScale = Vector3.one;
 
 		}
 		if (tempPlayer.transform.localScale.x == -1) {
@@ -127,7 +127,7 @@ public class Props : MonoBehaviour {
 		tempPlayer = GameObject.FindGameObjectWithTag ("Player");
 		// Vector2.one is kept if the x scale is neither 1 nor -1.
 		Vector2 side = Vector2.one;
-		Vector3 scaleHand = new Vector3 (1, 1, 1);
+		Vector3 scaleHand = Vector3.one;
 		if (tempPlayer.transform.localScale.x == 1) { 
 			side = Vector2.right;
 		}

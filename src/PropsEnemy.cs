@@ -36,7 +36,7 @@ public class PropsEnemy : MonoBehaviour {
 		currentPropItem.GetComponent<SpriteRenderer> ().sortingOrder = -4;
 
 		if (tempPlayer.transform.localScale.x == 1) { 
-			currentProp.transform.localScale = new Vector3 (1, 1, 1);
+			currentProp.transform.localScale = Vector3.one;
 
 		}
 		if (tempPlayer.transform.localScale.x == -1) {
@@ -63,7 +63,7 @@ public class PropsEnemy : MonoBehaviour {
 
 		// tempPlayer is this enemy here; its x scale sets the throw side.
 		Vector2 side = Vector2.one;
-		Vector3 scaleHand = new Vector3 (1, 1, 1);
+		Vector3 scaleHand = Vector3.one;
 		if (tempPlayer.transform.localScale.x == 1) { 
 			side = Vector2.right;
 		}

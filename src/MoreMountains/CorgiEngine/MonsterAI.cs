@@ -67,7 +67,7 @@ namespace MoreMountains.CorgiEngine
         public float ViewDistance = 10f;
         public bool CharacterFacingRight = true;
         public float StopDistance = 1f;
-        public Vector2 ShootOriginOffset = new Vector2(0f, 0f);
+        public Vector2 ShootOriginOffset = Vector2.zero;
 
         protected virtual void Start()
         {

@@ -7,7 +7,7 @@ namespace MoreMountains.CorgiEngine
 		public Transform ForegroundSprite;												// the sprite that we'll change the scale of (the life bar's child)
 		public GameObject textNotWeapon;
 
-		protected GameObject _character;															// the equipped weapon
+		protected GameObject _weapon;															// the equipped weapon
 		protected GameObject hand;													    // our Character's hand
 		protected Vector3 _initialPosition;
 
@@ -24,32 +24,32 @@ namespace MoreMountains.CorgiEngine
 		// The equipped weapon is the first child of the hand's first child. An empty hand hides
 		// the bar with zero scale.
 		if (hand.transform.childCount > 0) 
-				_character = hand.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject;
+				_weapon = hand.transform.GetChild(0).GetChild(0).gameObject;
 		else
 			{
-				GetComponent<RectTransform>().localScale = new Vector3 (0,0,0);
+				GetComponent<RectTransform>().localScale = Vector3.zero;
 				return;
 			} 
 
 
-		if(_character==null || _character.name == "Unarmed")
+		if(_weapon==null || _weapon.name == "Unarmed")
 			{	
-			GetComponent<RectTransform>().localScale = new Vector3 (0,0,0);
+			GetComponent<RectTransform>().localScale = Vector3.zero;
 				return;
 			}
 
 			// Rank 0 shows textNotWeapon.
-			if(_character.GetComponent<ItemCollide>().rank == 0)
+			if(_weapon.GetComponent<ItemCollide>().rank == 0)
 					textNotWeapon.SetActive (true);
 			else
 					textNotWeapon.SetActive (false);
 
 			GetComponent<RectTransform>().localScale = new Vector3 (0.01f,0.01f,0.01f);
-			float currentHealth=_character.GetComponent<ItemCollide>().durability/1f;
+			float durability=_weapon.GetComponent<ItemCollide>().durability;
 
 			// The bar's x scale is the durability itself, so 0.5 draws a half-length bar and 1 a
 			// full one.
-			ForegroundSprite.localScale=new Vector3(currentHealth,1,1);
+			ForegroundSprite.localScale=new Vector3(durability,1,1);
 		}	
 	}
 }
