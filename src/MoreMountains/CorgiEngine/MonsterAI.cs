@@ -44,7 +44,7 @@ namespace MoreMountains.CorgiEngine
         [HideInInspector] public float weaponWeight;
         GameObject room;
         public GameObject[] doors;
-        GameObject tempGameObjt;
+        GameObject targetObject;
         GameObject gameManager;
         bool startCount;
         bool firstCheck;
@@ -250,11 +250,11 @@ namespace MoreMountains.CorgiEngine
             seePlayer = false;
             isAttacking = false;
 
-            Vector2 rayOriginLeft = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
+            Vector2 rayOrigin = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
             // The left ray runs first and the right ray second, so when the player is visible on
             // both sides the right-hand hit decides direction, distance and lastCharacter.
-            RaycastHit2D hitOne = CorgiTools.CorgiRayCast(rayOriginLeft, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Player"), true, Color.gray, true);
-            if (hitOne)
+            RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOrigin, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Player"), true, Color.gray, true);
+            if (hitLeft)
             {
                 seePlayer = true;
                 followPlayer = true;
@@ -293,14 +293,14 @@ namespace MoreMountains.CorgiEngine
                     _direction = -Vector2.right;
                 }
 
-                _distance = hitOne.distance;
-                lastCharacter = hitOne.collider.gameObject;
+                _distance = hitLeft.distance;
+                lastCharacter = hitLeft.collider.gameObject;
                 StartCoroutine(RoutineGetHideout());
                 
             }
 
-            RaycastHit2D hitTwo = CorgiTools.CorgiRayCast(rayOriginLeft, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Player"), true, Color.gray, true);
-            if (hitTwo)
+            RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOrigin, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Player"), true, Color.gray, true);
+            if (hitRight)
             {
                 seePlayer = true;
                 followPlayer = true;
@@ -332,20 +332,20 @@ namespace MoreMountains.CorgiEngine
                     _direction = Vector2.right;
                 }
 
-                _distance = hitTwo.distance;
-                lastCharacter = hitTwo.collider.gameObject;
+                _distance = hitRight.distance;
+                lastCharacter = hitRight.collider.gameObject;
                 StartCoroutine(RoutineGetHideout());
                 
             }
 
-            // tempGameObjt and a weapon walk in progress are cleared so WalkAIRay gets null; with
+            // targetObject and a weapon walk in progress are cleared so WalkAIRay gets null; with
             // seePlayer set it never picks up or opens that object, it only closes in and flags an
             // attack.
             if (seePlayer)
             {
-                tempGameObjt = null;
+                targetObject = null;
                 seeWeapon = false;
-                WalkAIRay(tempGameObjt);
+                WalkAIRay(targetObject);
             }
         }
 
@@ -415,8 +415,8 @@ namespace MoreMountains.CorgiEngine
         void SearchWeapon()
         {
             seeWeapon = false;
-            Vector2 rayOriginLeft = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
-            RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOriginLeft, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Prop"), true, Color.gray, true);
+            Vector2 rayOrigin = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
+            RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOrigin, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Prop"), true, Color.gray, true);
             // Only props whose weapon CollisionMask equals the "Nothing" mask and whose rank is
             // above zero are taken as pickups.
             if (hitLeft && hitLeft.collider.gameObject.GetComponent<MeleeWeapon>().CollisionMask == LayerMask.GetMask("Nothing") && hitLeft.collider.gameObject.GetComponent<ItemCollide>().rank > 0)
@@ -428,11 +428,11 @@ namespace MoreMountains.CorgiEngine
                     seeWeapon = true;
                     _direction = -Vector2.right;
                     _distance = hitLeft.distance;
-                    tempGameObjt = hitLeft.collider.gameObject;
+                    targetObject = hitLeft.collider.gameObject;
                 }
             }
 
-            RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOriginLeft, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Prop"), true, Color.gray, true);
+            RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOrigin, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Prop"), true, Color.gray, true);
             if (hitRight && hitRight.collider.gameObject.GetComponent<MeleeWeapon>().CollisionMask == LayerMask.GetMask("Nothing") && hitRight.collider.gameObject.GetComponent<ItemCollide>().rank > 0)
             {
                 if(GetComponent<PropsEnemy>().currentPropItem == null || hitRight.collider.gameObject.GetComponent<ItemCollide>().rank > GetComponent<PropsEnemy>().currentPropItem.GetComponent<ItemCollide>().rank)
@@ -440,13 +440,13 @@ namespace MoreMountains.CorgiEngine
                     seeWeapon = true;
                     _direction = Vector2.right;
                     _distance = hitRight.distance;
-                    tempGameObjt = hitRight.collider.gameObject;
+                    targetObject = hitRight.collider.gameObject;
                 }
                 
             }
             if (seeWeapon)
             {
-                WalkAIRay(tempGameObjt);
+                WalkAIRay(targetObject);
             }
                 
         }
@@ -469,8 +469,8 @@ namespace MoreMountains.CorgiEngine
                 
             if (willOpen)
             {
-                Vector2 rayOriginLeft = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
-                RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOriginLeft, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Furn"), true, Color.gray, true);
+                Vector2 rayOrigin = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
+                RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOrigin, -Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Furn"), true, Color.gray, true);
                 if (hitLeft)
                 {
                     // Only furniture that can hold an item and is still closed is a target.
@@ -479,11 +479,11 @@ namespace MoreMountains.CorgiEngine
                         seeFurn = true;
                         _direction = -Vector2.right;
                         _distance = hitLeft.distance;
-                        tempGameObjt = hitLeft.collider.gameObject;
+                        targetObject = hitLeft.collider.gameObject;
                     }
 
                 }
-                RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOriginLeft, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Furn"), true, Color.gray, true);
+                RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOrigin, Vector2.right, ViewDistance, 1 << LayerMask.NameToLayer("Furn"), true, Color.gray, true);
                 if (hitRight)
                 {
                     if (hitRight.collider.gameObject.GetComponent<ItemCollide>().canKeepItem && !hitRight.collider.gameObject.GetComponent<ItemCollide>().isOpen)
@@ -491,18 +491,18 @@ namespace MoreMountains.CorgiEngine
                         seeFurn = true;
                         _direction = Vector2.right;
                         _distance = hitRight.distance;
-                        tempGameObjt = hitRight.collider.gameObject;
+                        targetObject = hitRight.collider.gameObject;
                     }
 
                 }
             }
             
 
-            // The null check matters because SearchPlayer clears tempGameObjt while
+            // The null check matters because SearchPlayer clears targetObject while
             // RoutineGetHideout can still set seeFurn.
-            if (seeFurn && tempGameObjt != null)
+            if (seeFurn && targetObject != null)
             {
-                WalkAIRay(tempGameObjt);
+                WalkAIRay(targetObject);
                 
             }
 
@@ -514,10 +514,10 @@ namespace MoreMountains.CorgiEngine
             
             if (!getMap)
             {
-                Vector2 rayOriginLeft = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
+                Vector2 rayOrigin = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
                 // A 1-unit ray on the "Room" layer finds the room the monster stands in. getMap is
                 // set even when nothing is hit, so a miss leaves room unset and doors unchanged.
-                RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOriginLeft, -Vector2.right, 1f, 1 << LayerMask.NameToLayer("Room"), true, Color.gray, true);
+                RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOrigin, -Vector2.right, 1f, 1 << LayerMask.NameToLayer("Room"), true, Color.gray, true);
                 if (hitLeft)
                 {
                     int doorAmount = 0;
@@ -580,13 +580,13 @@ namespace MoreMountains.CorgiEngine
 
         void CheckRooms()
         {
-            Vector2 rayOriginLeft = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
-            RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOriginLeft, -Vector2.right, 1f, 1 << LayerMask.NameToLayer("Platforms"), true, Color.gray, true);
+            Vector2 rayOrigin = new Vector2(transform.position.x + ShootOriginOffset.x, transform.position.y + ShootOriginOffset.y);
+            RaycastHit2D hitLeft = CorgiTools.CorgiRayCast(rayOrigin, -Vector2.right, 1f, 1 << LayerMask.NameToLayer("Platforms"), true, Color.gray, true);
             if (hitLeft)
             {
                 roomChecked = true;
             }
-            RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOriginLeft, Vector2.right, 1f, 1 << LayerMask.NameToLayer("Platforms"), true, Color.gray, true);
+            RaycastHit2D hitRight = CorgiTools.CorgiRayCast(rayOrigin, Vector2.right, 1f, 1 << LayerMask.NameToLayer("Platforms"), true, Color.gray, true);
             if (hitRight)
             {
                 roomChecked = true;
