@@ -95,7 +95,7 @@ public class RandomRoom : MonoBehaviour
 		if(!mainRoom){			
 			// Re-enables the door facing the room this one was spawned from. Entering through up
 			// also marks this room's up door as a down entrance.
-			if((int)previousRoom == 0){
+			if(previousRoom == entraceType.right){
 				doorLeft.gameObject.SetActive(true);
 			}
 			if(previousRoom == entraceType.left){

@@ -1,6 +1,6 @@
 /// <summary>
-/// The side of a room an entrance stands on. Right is 0: RandomRoom opens the left door of a room
-/// spawned by a right entrance.
+/// The side of a room an entrance stands on. RandomRoom opens the left door of a room spawned by a
+/// right entrance.
 /// </summary>
 public enum entraceType
 {
