@@ -56,7 +56,7 @@ public class Entrances : MonoBehaviour {
 				character.transform.position = verticalPosition;
 				// Door codes: 0 left, 1 right, 2 vertical; enemies store the opposite side for
 				// horizontal doors.
-				character.gameObject.GetComponent<CharacterBehavior> ().currentLastDoor = 2;
+				character.GetComponent<CharacterBehavior> ().currentLastDoor = 2;
 			}
 		}
 	}
@@ -102,12 +102,12 @@ public class Entrances : MonoBehaviour {
 	void OnTriggerStay2D (Collider2D col) {
 		if (col.transform.tag == "Player") {
 			if (currentEntrance == entraceType.up) {
-				character = col.transform.gameObject;
+				character = col.gameObject;
 				verticalPosition = new Vector2 (transform.position.x, transform.position.y + distanceY);
 				verticalReady = true;
 			}
 			if (currentEntrance == entraceType.down) {
-				character = col.transform.gameObject;
+				character = col.gameObject;
 				verticalPosition = new Vector2 (transform.position.x, transform.position.y - distanceY);
 				verticalReady = true;
 			}
@@ -181,9 +181,9 @@ public class Entrances : MonoBehaviour {
 			wall.SetActive (true);
 		} else {
 			// RandomRoom gets the entrance side and scenario to match its side.
-			var aux = Instantiate (roomPrefab, tempNewPositionRoom, Quaternion.identity) as GameObject;
-			aux.GetComponent<RandomRoom> ().previousRoom = currentEntrance;
-			aux.GetComponent<RandomRoom> ().previousScenario = currentRoomScenario;
+			var newRoom = Instantiate (roomPrefab, tempNewPositionRoom, Quaternion.identity) as GameObject;
+			newRoom.GetComponent<RandomRoom> ().previousRoom = currentEntrance;
+			newRoom.GetComponent<RandomRoom> ().previousScenario = currentRoomScenario;
 			}
 	}
 

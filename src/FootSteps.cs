@@ -4,7 +4,7 @@ using MoreMountains.CorgiEngine;
 public class FootSteps : MonoBehaviour {
 
     public AudioClip[] footStepsSFX;
-    int footLenght;
+    int currentFootStep;
     public GameObject Weapon;
 
     public void ActiveWeapon()
@@ -33,11 +33,11 @@ public class FootSteps : MonoBehaviour {
             return;
         }
 
-        PersistentSingleton<SoundManager>.Instance.PlaySound(footStepsSFX[footLenght], transform.position);
-        footLenght++;
+        PersistentSingleton<SoundManager>.Instance.PlaySound(footStepsSFX[currentFootStep], transform.position);
+        currentFootStep++;
         // The index cycles only through 0 and 1, so only the first two clips ever play. With one
         // clip it stays at 0.
-        if (footLenght > 1 || footLenght >= footStepsSFX.Length)
-            footLenght = 0;
+        if (currentFootStep > 1 || currentFootStep >= footStepsSFX.Length)
+            currentFootStep = 0;
     }
 }

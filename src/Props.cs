@@ -62,8 +62,7 @@ public class Props : MonoBehaviour {
 		}
 		if (prop != null) {
 			// The marker floats half a unit above the reachable item.
-			Vector2 tempPos = new Vector2 (prop.transform.position.x, prop.transform.position.y + 0.5f);
-			transform.position = tempPos;
+			transform.position = new Vector2 (prop.transform.position.x, prop.transform.position.y + 0.5f);
 
 			if (UnitySampleAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown ("Use")) {
                 if (itemSettings.furn) {
@@ -205,8 +204,8 @@ public class Props : MonoBehaviour {
 	void ActiveSearch () {
 		
 
-		foreach (GameObject _temp in searchSprites) {
-			_temp.SetActive (false);
+		foreach (GameObject searchSprite in searchSprites) {
+			searchSprite.SetActive (false);
 		}
 
 		// Only values from 1 to 299 show a sprite, so six sprites cover indices 0 to 5.

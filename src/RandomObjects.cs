@@ -103,19 +103,19 @@ public class RandomObjects : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Redraws until the index differs from tempOne, then puts tempOne on the right and the new
-	/// pick on the left, 1.5 units from the centre.
+	/// Redraws until the index differs from firstFurnIndex, then puts firstFurnIndex on the right and
+	/// the new pick on the left, 1.5 units from the centre.
 	/// </summary>
-	void RandomNumber(int tempOne){
+	void RandomNumber(int firstFurnIndex){
 		tempFurnInt2 = Random.Range(0, furnList.Length);
-		if(tempFurnInt2 == tempOne){
-			RandomNumber(tempOne);
+		if(tempFurnInt2 == firstFurnIndex){
+			RandomNumber(firstFurnIndex);
 		}else{
 											
 		Vector2 rigthFurn = new Vector2(transform.position.x + 1.5f, transform.position.y+0.3f);
 		Vector2 leftFurn = new Vector2(transform.position.x - 1.5f, transform.position.y+0.3f);		
 		
-		GameObject furnTemp1 = (GameObject)Instantiate(furnList[tempOne], rigthFurn, Quaternion.identity);
+		GameObject furnTemp1 = (GameObject)Instantiate(furnList[firstFurnIndex], rigthFurn, Quaternion.identity);
 		GameObject furnTemp2 = (GameObject)Instantiate(furnList[tempFurnInt2], leftFurn, Quaternion.identity);	
 		
 		furnTemp1.transform.parent = gameObject.transform;
@@ -142,17 +142,17 @@ public class RandomObjects : MonoBehaviour
 	/// long as propList. Rolls never exceed 0.99, so a chance of 1 always passes and a chance of 0
 	/// never does.
 	/// </summary>
-	void PropGenerate(GameObject tempObject){
-		float tempI = Random.Range(0.0f,0.99f);
+	void PropGenerate(GameObject furn){
+		float spawnRoll = Random.Range(0.0f,0.99f);
 		
-		if(tempI < chanceToItemSpawn){
-			int tempP = Random.Range(0, propList.Length);
-			float tempR = Random.Range(0.0f,0.99f);
+		if(spawnRoll < chanceToItemSpawn){
+			int propIndex = Random.Range(0, propList.Length);
+			float dropRoll = Random.Range(0.0f,0.99f);
 			
-			if(tempR < chanceList[tempP]){
-				tempObject.GetComponentInChildren<ItemCollide>().itemInside = propList[tempP];
+			if(dropRoll < chanceList[propIndex]){
+				furn.GetComponentInChildren<ItemCollide>().itemInside = propList[propIndex];
 			}else{
-				PropGenerate(tempObject);
+				PropGenerate(furn);
 			}
 		}
 	}

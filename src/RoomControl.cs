@@ -98,9 +98,9 @@ public class RoomControl : MonoBehaviour
 		// One familiar per eight scenes, e.g. 17 scenes give 2.
 		for (int i = 0; i < allScenes.Count/8; i++)
 		{
-			int tempAnimal = Random.Range(0, familiars.Length);
+			int tempFamiliar = Random.Range(0, familiars.Length);
 			GameObject whereScene = allScenes[Random.Range(0, allScenes.Count)];
-			Instantiate(familiars[tempAnimal], whereScene.transform.position, Quaternion.identity);
+			Instantiate(familiars[tempFamiliar], whereScene.transform.position, Quaternion.identity);
 		}
 	}
 
