@@ -128,10 +128,8 @@ public class ArrowUP : MonoBehaviour
         // parent, exit doors included.
         if (exitDoor)
         {
-            GameObject tempCanvas = GameObject.Find("UICamera");
-            tempCanvas.GetComponent<GUIManager>().deathSplash2.SetActive(true);
-            GameObject tempParry = GameObject.Find("Parry");
-            tempParry.SetActive(false);
+            GameObject.Find("UICamera").GetComponent<GUIManager>().deathSplash2.SetActive(true);
+            GameObject.Find("Parry").SetActive(false);
             HidePlayer();
         }
     }

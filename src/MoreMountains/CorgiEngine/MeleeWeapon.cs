@@ -113,8 +113,7 @@ namespace MoreMountains.CorgiEngine
 
 		void CancelParry()
 		{
-			GameObject tempParryImage = GameObject.Find ("Parry");
-			tempParryImage.GetComponent<Text>().color = new Color (1, 1, 1, 0);
+			GameObject.Find ("Parry").GetComponent<Text>().color = new Color (1, 1, 1, 0);
 		}
 	
 		IEnumerator RoutineParryOff()
@@ -129,14 +128,12 @@ namespace MoreMountains.CorgiEngine
 			Invoke ("CancelParry",5);
 			 GameObject tempParryImage = GameObject.Find("Parry");
 			tempParryImage.GetComponent<Text>().color = new Color(1, 1, 1,1);
-			int i = 0;
 			// Alpha starts at 1 and drops 0.1 every 0.2 seconds, about ten steps or two seconds.
 			while(0 < tempParryImage.GetComponent<Text>().color.a)
 			{
 				yield return new WaitForSeconds(0.2f);
 				float newA = tempParryImage.GetComponent<Text>().color.a - 0.1f;
 				tempParryImage.GetComponent<Text>().color = new Color(1, 1, 1,newA);
-				i++;
 			}
 		}
 
